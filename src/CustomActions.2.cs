@@ -3,7 +3,7 @@ using System.Net;
 using Microsoft.Deployment.WindowsInstaller;
 namespace CustomAction1
 {
-    public class CustomActions
+    public partial class CustomActions
     {
         [CustomAction]
         public static ActionResult Installed(Session session)

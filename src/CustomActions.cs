@@ -11,7 +11,7 @@ using Microsoft.Win32.TaskScheduler;
 
 namespace CustomAction1
 {
-    public class CustomActions
+    public partial class CustomActions
     {
         const string SERVICE_NAME = "Mobile-To-Mobile";
         const string UPDATES_SERVICE_NAME = "Mobile-To-Mobile Updates";
