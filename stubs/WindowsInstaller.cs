@@ -1,0 +1,29 @@
+// Stand-in for Windows Installer's Microsoft.Deployment.WindowsInstaller, for running the custom
+// actions on a machine without Windows Installer. It holds only what the custom actions use.
+using System;
+using System.Collections.Generic;
+
+namespace Microsoft.Deployment.WindowsInstaller
+{
+    public enum ActionResult
+    {
+        Success
+    }
+
+    [AttributeUsage(AttributeTargets.Method)]
+    public class CustomActionAttribute : Attribute
+    {
+    }
+
+    public class Session
+    {
+        readonly Dictionary<string, string> properties = new Dictionary<string, string>();
+
+        // An unset property reads as an empty string, as in Windows Installer.
+        public string this[string property]
+        {
+            get { return properties.TryGetValue(property, out string value) ? value : ""; }
+            set { properties[property] = value; }
+        }
+    }
+}
