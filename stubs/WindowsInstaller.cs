@@ -1,19 +1,14 @@
-// Stand-in for Windows Installer's Microsoft.Deployment.WindowsInstaller, for running the custom
-// actions on a machine without Windows Installer. It holds only what the custom actions use.
+// Stand-in for Windows Installer's Microsoft.Deployment.WindowsInstaller: only what the custom
+// actions use, for running them without Windows Installer.
 using System;
 using System.Collections.Generic;
 
 namespace Microsoft.Deployment.WindowsInstaller
 {
-    public enum ActionResult
-    {
-        Success
-    }
+    public enum ActionResult { Success }
 
     [AttributeUsage(AttributeTargets.Method)]
-    public class CustomActionAttribute : Attribute
-    {
-    }
+    public class CustomActionAttribute : Attribute { }
 
     public class Session
     {
