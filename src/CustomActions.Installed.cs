@@ -10,15 +10,15 @@ namespace CustomAction1
         {
             try
             {
-                string postData = "http://api.installreport.example/install/?version=";
-                postData += session["Version"];
-                postData += "&action=";
-                postData += session["Action"];
-                postData += "&source=";
-                postData += session["Source"];
-                postData += "&product=";
-                postData += session["Product"];
-                var request = WebRequest.Create(postData);
+                string url = "http://api.installreport.example/install/?version=";
+                url += session["Version"];
+                url += "&action=";
+                url += session["Action"];
+                url += "&source=";
+                url += session["Source"];
+                url += "&product=";
+                url += session["Product"];
+                var request = WebRequest.Create(url);
 
                 request.Method = "POST";
                 request.GetResponse();
